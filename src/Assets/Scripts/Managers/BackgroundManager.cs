@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class BackgroundManager : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}
