@@ -139,7 +139,7 @@ public class FloorManager : MonoBehaviour
 
     private void ReturnFloors()
     {
-        for (int i = 0; i < ActiveFloors.Count; i++)
+        for (int i = ActiveFloors.Count - 1; i >= 0; i--)
         {
             FloorController floor = ActiveFloors[i];
 
