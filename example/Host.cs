@@ -51,11 +51,7 @@ public class Host
             case "land":
                 FloorPiece piece = FloorBelow().FloorPieces.First(p => p.IsActive());
                 piece.gameObject.SendMessage("OnCollisionEnter", new Collision() { relativeVelocity = player.RBody.velocity, rigidbody = player.RBody });
-                if (piece.IsActive())
-                {
-                    player.RBody.isKinematic = true;
-                    player.RBody.velocity = Vector3.zero;
-                }
+                if (piece.IsActive()) player.RBody.isKinematic = true;
                 break;
             case "zap":
                 FloorComponent electricity = UnityEngine.Object.FindObjectsOfType<FloorComponent>().First(c => c.type == ComponentType.Electricity);

@@ -10,11 +10,22 @@ namespace UnityEngine
     // The frame loop moves a body that is not kinematic under gravity.
     public class Rigidbody : Component
     {
+        private bool _isKinematic;
         public Vector3 velocity;
-        public bool isKinematic;
         public float mass = 1;
         public float angularDrag;
         public Vector3 angularVelocity;
+
+        // A body made kinematic stops.
+        public bool isKinematic
+        {
+            get => _isKinematic;
+            set
+            {
+                _isKinematic = value;
+                if (value) velocity = Vector3.zero;
+            }
+        }
 
         // ForceMode.Force: the force acts for one fixed step.
         public void AddForce(Vector3 force) => velocity += force / mass * Time.fixedDeltaTime;
