@@ -34,15 +34,11 @@ public class Host
                 for (int i = 1; i < value; i++) Engine.Step();
                 break;
             case "press":
-                Input.ButtonDown = Input.ButtonHeld = true;
-                Input.mousePosition = new Vector3(value, Screen.height / 2f);
-                break;
             case "hold":
-                Input.ButtonHeld = true;
-                Input.mousePosition = new Vector3(value, Screen.height / 2f);
-                break;
             case "release":
-                Input.ButtonUp = true;
+                Input.ButtonDown = words[0] == "press";
+                Input.ButtonHeld = words[0] != "release";
+                Input.ButtonUp = words[0] == "release";
                 Input.mousePosition = new Vector3(value, Screen.height / 2f);
                 break;
             case "click":
