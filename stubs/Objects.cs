@@ -16,12 +16,13 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object
         {
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
-            Clone(original as GameObject ?? ((Component)(Object)original).gameObject, null, map);
+            GameObject root = original as GameObject ?? ((Component)(Object)original).gameObject;
+            Clone(root, null, map);
             foreach (KeyValuePair<Object, Object> pair in map)
             {
                 if (pair.Key is Component source && !(source is Transform)) CopyFields(source, pair.Value, map);
             }
-            foreach (MonoBehaviour behaviour in map.Values.OfType<MonoBehaviour>()) Engine.Wake(behaviour);
+            ((GameObject)map[root]).Wake();
             return (T)map[original];
         }
 
@@ -81,8 +82,15 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             activeSelf = value;
-            if (value) Engine.WakeAll();
+            if (value) Wake();
             else Engine.StopInactiveRoutines();
+        }
+
+        // Awakes the behaviours of this object and its children that are active and not yet awoken, as Unity does.
+        internal void Wake()
+        {
+            foreach (MonoBehaviour behaviour in Components.OfType<MonoBehaviour>().ToList()) Engine.Wake(behaviour);
+            foreach (Transform child in transform.Children.ToList()) child.gameObject.Wake();
         }
 
         public T GetComponent<T>() where T : Component => Components.OfType<T>().FirstOrDefault();
@@ -215,7 +223,7 @@ namespace UnityEngine
         public static void Step()
         {
             frame++;
-            WakeAll();
+            foreach (MonoBehaviour behaviour in Behaviours()) Wake(behaviour);
             foreach (MonoBehaviour behaviour in Behaviours().Where(b => b.Awoken && !b.Started && b.isActiveAndEnabled))
             {
                 behaviour.Started = true;
@@ -239,11 +247,6 @@ namespace UnityEngine
             Run("LateUpdate");
             Run("OnRenderObject");
             Input.Clear();
-        }
-
-        internal static void WakeAll()
-        {
-            foreach (MonoBehaviour behaviour in Behaviours()) Wake(behaviour);
         }
 
         internal static void Wake(MonoBehaviour behaviour)
