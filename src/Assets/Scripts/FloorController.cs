@@ -18,7 +18,7 @@ public class FloorController : MonoBehaviour
         for (int i = 0; i < floorPieces.Count; i++)
         {
             List<FloorComponent> floorComponentRow = (floorComponents.Count > i) ? floorComponents[i] : new List<FloorComponent>();
-            floorPieces[i].Setup(transform, rotations[i], holePieces == null && !(i > 0), floorComponentRow);
+            floorPieces[i].Setup(transform, rotations[i], holePieces == null && i == 0, floorComponentRow);
             floorPieces[i].BallVelocityBreaker = ballVelocityBreaker;
         }
 

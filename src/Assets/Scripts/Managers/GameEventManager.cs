@@ -22,7 +22,7 @@ public class GameEventManager
     // =Methods=
     private void OnGameEvent(System.Object sender, System.EventArgs e)
     {
-        if (!(_manager.State == StaticData.State.Game)) return;
+        if (_manager.State != StaticData.State.Game) return;
 
         GameEventArgs args = e as GameEventArgs;
 

@@ -54,7 +54,7 @@ public class FBUIButton : MonoBehaviour, IPointerClickHandler, IPointerDownHandl
         _pressing = true;
         if (ImageObj)
         {
-            ImageObj.color = (Color)(_baseColor - _fadedColor);
+            ImageObj.color = _baseColor - _fadedColor;
         }
 
     }
@@ -72,7 +72,7 @@ public class FBUIButton : MonoBehaviour, IPointerClickHandler, IPointerDownHandl
     {
         if (ImageObj && _pressing)
         {
-            ImageObj.color = (Color)(_baseColor - _fadedColor);
+            ImageObj.color = _baseColor - _fadedColor;
         }
 
     }

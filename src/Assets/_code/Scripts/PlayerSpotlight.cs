@@ -62,7 +62,6 @@ public class PlayerSpotlight : MonoBehaviour
     private Quaternion GetRandomDestination()
     {
         Quaternion rotationAmount = Quaternion.Euler(0, Random.Range(-movingDistance, movingDistance), Random.Range(-movingDistance, movingDistance));
-        Quaternion postRotation = BaseRotation;
-        return rotationAmount * postRotation;
+        return rotationAmount * BaseRotation;
     }
 }

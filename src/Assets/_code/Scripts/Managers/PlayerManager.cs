@@ -167,8 +167,7 @@ public class PlayerManager : MonoBehaviour
         while (balldist > 0.005f)
         {
             float step = 2f * Time.deltaTime;
-            Vector3 newpos = Vector3.MoveTowards(BallCamera.transform.localPosition, cameraDestination, step);
-            BallCamera.transform.localPosition = newpos;
+            BallCamera.transform.localPosition = Vector3.MoveTowards(BallCamera.transform.localPosition, cameraDestination, step);
             balldist = Vector3.Distance(BallCamera.transform.localPosition, cameraDestination);
             yield return new WaitForFixedUpdate();
         }
