@@ -25,7 +25,7 @@ public class FloorManager : MonoBehaviour
     // =Properties=
     public List<FloorController> ActiveFloors { get; private set; }
     public bool AddingFloors { get; set; }
-    public FloorController LowestFloor { get { return _lowestFloor; } private set { _lowestFloor = value; EventManager.Instance.DispatchGameEvent(this, new GameEventArgs() { EventName = "New Lowest Floor", Floor = value }); } }
+    public FloorController LowestFloor { get { return _lowestFloor; } private set { _lowestFloor = value; EventManager.Instance.DispatchGameEvent(this, new GameEventArgs() { EventName = GameEvent.NEW_LOWEST_FLOOR, Floor = value }); } }
 
     // =Backing Fields=
     private FloorController _lowestFloor { get; set; }

@@ -28,7 +28,7 @@ public class GameEventManager
 
         switch (args.EventName)
         {
-            case "Player Input":
+            case GameEvent.PLAYER_INPUT:
                 if (_playerManager.Alive)
                 {
                     switch (args.InputType)
@@ -49,7 +49,7 @@ public class GameEventManager
                 }
 
                 break;
-            case "New Lowest Floor":
+            case GameEvent.NEW_LOWEST_FLOOR:
                 if (_floorManager.AddingFloors) return;
                 _floorManager.AddingFloors = true;
 
@@ -64,7 +64,7 @@ public class GameEventManager
 
                 _floorManager.AddingFloors = false;
                 break;
-            case "Update Laser Distance":
+            case GameEvent.UPDATE_LASER_DISTANCE:
                 _overlayManager.UpdateLaserDistance(args.Score);
 
                 if (args.Score < 0)
@@ -73,10 +73,10 @@ public class GameEventManager
                 }
 
                 break;
-            case "Kill Player":
+            case GameEvent.KILL_PLAYER:
                 _playerManager.Die();
                 break;
-            case "Update Depth":
+            case GameEvent.UPDATE_DEPTH:
                 if (_playerManager.PlayerLevel > args.Position.y)
                 {
                     _playerManager.LowerLevel();
@@ -87,19 +87,19 @@ public class GameEventManager
 
                 if (depth > _overlayManager.scoreBoardManager.HighScore)
                 {
-                    PlayerPrefs.SetInt("High Score", depth);
+                    PlayerPrefs.SetInt(PlayerPrefKeys.HIGHSCORE, depth);
                 }
 
                 _overlayManager.scoreBoardManager.UpdateScore(depth);
                 _manager.Laser.PlayerDepth = _playerManager.Ball.transform.position.y;
                 break;
-            case "Return Floor":
+            case GameEvent.RETURN_FLOOR:
                 _floorManager.ReturnFloorPiece(args.FloorPiece);
                 break;
-            case "Stop Laser":
+            case GameEvent.STOP_LASER:
                 _manager.Laser.StopMoving();
                 break;
-            case "Piece Clicked":
+            case GameEvent.PIECE_CLICKED:
                 _floorManager.BreakFloorPiece(args.FloorPiece);
                 _manager.Laser.StartMoving();
                 break;

@@ -14,7 +14,7 @@ public class GameManager : MonoBehaviour
     // =Properties=
 
     private StaticData.State _state;
-    public StaticData.State State { get { return _state; } set { EventManager.Instance.DispatchMenuEvent(this, new MenuEventArgs() { EventName = "StateChanged", State = value }); _state = value; } }
+    public StaticData.State State { get { return _state; } set { EventManager.Instance.DispatchMenuEvent(this, new MenuEventArgs() { EventName = MenuEvent.STATE_CHANGED, State = value }); _state = value; } }
     public Vector3 HalfScreen { get; set; }
 
     // =Methods=
@@ -25,9 +25,9 @@ public class GameManager : MonoBehaviour
         EventManager.Instance.Setup();
         gameEventManager = new GameEventManager(this);
         menuEventManager = new MenuEventManager(this);
-        EventManager.Instance.DispatchMenuEvent(this, new MenuEventArgs() { EventName = "NewGame" });
-        EventManager.Instance.DispatchMenuEvent(this, new MenuEventArgs() { EventName = (PlayerPrefs.GetInt("Is Drag Mode") == 1) ? "SetDragMode" : "SetTouchMode" });
-        overlayManager.scoreBoardManager.SetScore(ScoreType.Highscore, PlayerPrefs.GetInt("High Score"));
+        EventManager.Instance.DispatchMenuEvent(this, new MenuEventArgs() { EventName = MenuEvent.NEW_GAME });
+        EventManager.Instance.DispatchMenuEvent(this, new MenuEventArgs() { EventName = (PlayerPrefs.GetInt(PlayerPrefKeys.IS_DRAG_MODE) == 1) ? MenuEvent.SET_DRAG_MODE : MenuEvent.SET_TOUCH_MODE });
+        overlayManager.scoreBoardManager.SetScore(ScoreType.Highscore, PlayerPrefs.GetInt(PlayerPrefKeys.HIGHSCORE));
     }
 
     private void Update()
@@ -53,7 +53,7 @@ public class GameManager : MonoBehaviour
             mousePos.x *= Screen.width / overlayManager.Camera.pixelWidth;
             mousePos.y *= Screen.height / overlayManager.Camera.pixelHeight;
 
-            EventManager.Instance.DispatchGameEvent(this, new GameEventArgs() { EventName = "Player Input", InputType = inputType, Position = mousePos });
+            EventManager.Instance.DispatchGameEvent(this, new GameEventArgs() { EventName = GameEvent.PLAYER_INPUT, InputType = inputType, Position = mousePos });
         }
     }
 }

@@ -26,7 +26,7 @@ public class MenuEventManager
 
         switch (args.EventName)
         {
-            case "StateChanged":
+            case MenuEvent.STATE_CHANGED:
                 switch (args.State)
                 {
                     case StaticData.State.Game:
@@ -40,31 +40,31 @@ public class MenuEventManager
                         break;
                 }
                 break;
-            case "OpenMenu":
+            case MenuEvent.OPEN_MENU:
                 _menuManager.OpenPage(StaticData.MenuPageType.Main);
                 _manager.State = StaticData.State.Menu;
                 break;
-            case "CloseMenu":
+            case MenuEvent.CLOSE_MENU:
                 _menuManager.ReturnToGame();
                 _manager.State = StaticData.State.Game;
                 break;
-            case "OpenGameOver":
+            case MenuEvent.OPEN_GAME_OVER:
                 _menuManager.OpenPage(StaticData.MenuPageType.Game_Over);
                 _manager.State = StaticData.State.Menu;
                 break;
-            case "OpenHistory":
+            case MenuEvent.OPEN_HISTORY:
                 _menuManager.OpenPage(StaticData.MenuPageType.History);
                 break;
-            case "OpenSettings":
+            case MenuEvent.OPEN_SETTINGS:
                 _menuManager.OpenPage(StaticData.MenuPageType.Settings);
                 break;
-            case "OpenSound":
+            case MenuEvent.OPEN_SOUND:
                 _menuManager.OpenPage(StaticData.MenuPageType.Sound);
                 break;
-            case "OpenControls":
+            case MenuEvent.OPEN_CONTROLS:
                 _menuManager.OpenPage(StaticData.MenuPageType.Controls);
                 break;
-            case "NewGame":
+            case MenuEvent.NEW_GAME:
                 _menuManager.ReturnToGame();
                 if (!_playerManager.Dying)
                 {
@@ -75,20 +75,20 @@ public class MenuEventManager
                 }
                 _manager.State = StaticData.State.Game;
                 break;
-            case "EndApp":
+            case MenuEvent.END_APPLICATION:
                 Application.Quit();
                 break;
-            case "SetTouchMode":
+            case MenuEvent.SET_TOUCH_MODE:
                 _menuManager.ShowcaseButtons(args.EventName);
                 _playerManager.ControlMode = StaticData.ControlMode.Touch;
-                PlayerPrefs.SetInt("Is Drag Mode", 0);
+                PlayerPrefs.SetInt(PlayerPrefKeys.IS_DRAG_MODE, 0);
                 _menuManager.ReturnToGame();
                 _manager.State = StaticData.State.Game;
                 break;
-            case "SetDragMode":
+            case MenuEvent.SET_DRAG_MODE:
                 _menuManager.ShowcaseButtons(args.EventName);
                 _playerManager.ControlMode = StaticData.ControlMode.Drag;
-                PlayerPrefs.SetInt("Is Drag Mode", 1);
+                PlayerPrefs.SetInt(PlayerPrefKeys.IS_DRAG_MODE, 1);
                 _menuManager.ReturnToGame();
                 _manager.State = StaticData.State.Game;
                 break;
