@@ -70,7 +70,7 @@ public class MenuEventManager
                 {
                     _manager.Laser.ResetLaser(_manager.transform.position + new Vector3(0, 8f, 0));
                     _floorManager.ClearFloors();
-                    _floorManager.AddStarterFloor(18f, -10);
+                    _floorManager.AddStarterFloor(18f, _playerManager.BaseBreakingVelocity);
                     _playerManager.ResetPlayer(_manager.transform.position);
                 }
                 _manager.State = StaticData.State.Game;

@@ -116,7 +116,7 @@ public class FloorPiece : MonoBehaviour
 
     public void OnCollisionEnter(Collision collision)
     {
-        if(collision.relativeVelocity.y < -10f)
+        if(collision.relativeVelocity.y < BallVelocityBreaker)
         {
             Break();
             collision.rigidbody.AddForce(new Vector3(0, collision.relativeVelocity.y* 4));
