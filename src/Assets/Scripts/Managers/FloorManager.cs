@@ -73,10 +73,10 @@ public class FloorManager : MonoBehaviour
         return newFloor;
     }
 
-    private List<List<FloorComponent>> GetFloorComponents(int floorPieces, int floorIndex)
+    private List<List<FloorComponent>> GetFloorComponents(int floorPieceCount, int floorIndex)
     {
         List<List<FloorComponent>> floorComponents = new List<List<FloorComponent>>();
-        floorComponents.AddRange(Enumerable.Repeat(new List<FloorComponent>(), floorPieces));
+        floorComponents.AddRange(Enumerable.Repeat(new List<FloorComponent>(), floorPieceCount));
 
         Dictionary<ComponentType, int> possibleComponents = floorInfo[floorIndex].GetComponentWeights();
 
@@ -92,7 +92,7 @@ public class FloorManager : MonoBehaviour
                     case ComponentType.NO_COMPONENT:
                         break;
                     case ComponentType.Electricity:
-                        floorComponents[UnityEngine.Random.Range(0, floorPieces)] = new List<FloorComponent>() { GetElectricity() };
+                        floorComponents[UnityEngine.Random.Range(0, floorPieceCount)] = new List<FloorComponent>() { GetElectricity() };
                         break;
                     case ComponentType.Slime:
                         break;

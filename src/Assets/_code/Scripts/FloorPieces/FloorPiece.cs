@@ -41,7 +41,7 @@ public class FloorPiece : MonoBehaviour
 
         HolePiece.SetActive(false);
 
-        Color Color = canBePressed ? Color.green : defaultColor;
+        Color color = canBePressed ? Color.green : defaultColor;
 
         if (mCollider)
         {
@@ -50,9 +50,9 @@ public class FloorPiece : MonoBehaviour
         if (mRenderer)
         {
             mRenderer.enabled = true;
-            mRenderer.material.color = Color;
+            mRenderer.material.color = color;
         }
-        explosion_Main.startColor = Color;
+        explosion_Main.startColor = color;
 
         floorComponents = components;
 

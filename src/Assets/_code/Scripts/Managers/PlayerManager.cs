@@ -128,14 +128,14 @@ public class PlayerManager : MonoBehaviour
         }
     }
 
-    public void ResetPlayer(Vector3 postion)
+    public void ResetPlayer(Vector3 position)
     {
         PlayerLevelIndex = 0;
         PlayerLevel = playerLevels[0];
         RBody.mass = playerWeights[0];
         BallCamera.transform.localPosition = new Vector3(0, 0, cameraLevels[0]);
         transform.eulerAngles = Vector3.zero;
-        transform.position = postion + Vector3.one * 3;
+        transform.position = position + Vector3.one * 3;
         BreakingVelocity = BaseBreakingVelocity;
         CameraHolder.localEulerAngles = Vector3.zero;
         Ball.enabled = true;
